@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ColorButton : MonoBehaviour {
+	public Button colorButton;
+	public Core core;
+	public int ColorIndex;
+	// Use this for initialization
+	void Start () {
+		Button colorbutton = GetComponent<Button>();
+		colorbutton.onClick.AddListener(ColorButtonHandler);
+	}
+
+	/// <summary>
+	/// Stores only the index; applying the color happens elsewhere.
+	/// </summary>
+	void ColorButtonHandler()
+	{
+		core.ChosenColor = ColorIndex;
+	}
+}
