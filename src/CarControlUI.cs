@@ -236,13 +236,12 @@ public class CarControlUI : MonoBehaviour {
 			SteerInput = 0;
 		}
 
-		// GetKey fires every frame the key is held, so one long press can shift more than once.
-		if(Input.GetKey(KeyCode.Q))
+		if(Input.GetKeyDown(KeyCode.Q))
 		{
 			Shift(1);
 		}
 
-		if(Input.GetKey(KeyCode.E))
+		if(Input.GetKeyDown(KeyCode.E))
 		{
 			Shift(0);
 		}

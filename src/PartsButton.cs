@@ -55,12 +55,10 @@ public class PartsButton : MonoBehaviour {
 			EngineParts EngineP = core.shopPartsList.engineParts[index];
 
 
-			// Engines can be bought with exactly enough money (>=), while other parts need
-			// strictly more (>).
+			// Every part can be bought with exactly enough money (>=).
 			if (Data.GameSave.Money >= EngineP.PartsPrice)
 			{
-			// The shop engine is added without Clone, unlike the other part types.
-			Core.AddEngine(EngineP);
+			Core.AddEngine(Core.Clone(EngineP));
 			Data.GameSave.Money -= EngineP.PartsPrice;
 			Core.BuySound.Play();
 			}
@@ -77,7 +75,7 @@ public class PartsButton : MonoBehaviour {
 			TransmissionParts TransP = core.shopPartsList.transmissionParts[index];
 
 			
-			if (Data.GameSave.Money > TransP.PartsPrice)
+			if (Data.GameSave.Money >= TransP.PartsPrice)
 
 			{
 				Core.AddTransmission(Core.Clone(TransP));
@@ -95,7 +93,7 @@ public class PartsButton : MonoBehaviour {
 			{
 			DriveParts DriveP = core.shopPartsList.driveParts[index];
 
-			if (Data.GameSave.Money > DriveP.PartsPrice)
+			if (Data.GameSave.Money >= DriveP.PartsPrice)
 			{
 				Core.AddDrive(Core.Clone(DriveP));
 				Data.GameSave.Money -= DriveP.PartsPrice;
@@ -113,7 +111,7 @@ public class PartsButton : MonoBehaviour {
 			BodyParts bodyP = core.shopPartsList.bodyParts[index];
 			
 			
-			if (Data.GameSave.Money > bodyP.PartsPrice)
+			if (Data.GameSave.Money >= bodyP.PartsPrice)
 			{
 				Core.AddBody(Core.Clone(bodyP));
 				Data.GameSave.Money -= bodyP.PartsPrice;

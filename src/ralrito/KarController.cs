@@ -497,7 +497,7 @@ namespace ralrito
 
             if (EngineRPM > AutoShiftPoint && CurrentGear < Gears.Count - 1)
             {
-                ShiftUp();
+                CurrentGear++;
             }
         }
         private void Turbo(float accel)
