@@ -31,23 +31,27 @@ public static class Program
 		string output = "";
 		int count;
 		float number;
-		GameObject target = words.Length > 1 ? Find(words[1]) : null;
+		// A path may hold spaces: it is the rest of the line, less the value of drop and slide.
+		bool valued = words[0] == "drop" || words[0] == "slide";
+		string path = string.Join(" ", words, 1, Math.Max(0, words.Length - (valued ? 2 : 1)));
+		string value = words[words.Length - 1];
+		GameObject target = path.Length > 0 ? Find(path) : null;
 		switch (words[0])
 		{
 			case "click" when target != null && target.GetComponent<Button>() != null:
 				Catch(() => target.GetComponent<Button>().onClick.Invoke());
 				break;
-			case "drop" when target != null && target.GetComponent<Dropdown>() != null && words.Length > 2 && int.TryParse(words[2], out count):
+			case "drop" when target != null && target.GetComponent<Dropdown>() != null && int.TryParse(value, out count):
 				Catch(() => target.GetComponent<Dropdown>().value = count);
 				break;
-			case "slide" when target != null && target.GetComponent<Slider>() != null && words.Length > 2 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out number):
+			case "slide" when target != null && target.GetComponent<Slider>() != null && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number):
 				Catch(() => target.GetComponent<Slider>().value = number);
 				break;
 			case "tap" when target != null:
-				Collider collider = target.GetComponent<Collider>();
-				Input.mousePosition = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
+				PointAt(target);
 				Input.PressMouseButton(0);
 				Host.Frame();
+				PointAt(target);
 				Input.ReleaseMouseButton(0);
 				break;
 			case "key" when words.Length > 1 && Enum.TryParse(words[1], out KeyCode key) && (words.Length == 2 || int.TryParse(words[2], out count) && count > 0):
@@ -74,12 +78,19 @@ public static class Program
 			case "drop":
 			case "slide":
 			case "tap":
-				return (target == null ? "no object at " : "not a control for " + words[0] + ": ") + (words.Length > 1 ? words[1] : "") + "\n";
+				return (target == null ? "no object at " : "not a control for " + words[0] + ": ") + path + "\n";
 			default:
 				return "unknown command: " + line.Trim() + "\n";
 		}
 		Host.Frame();
 		return output;
+	}
+
+	/// <summary>Puts the mouse where the main camera sees the object's collider, or its position.</summary>
+	static void PointAt(GameObject target)
+	{
+		Collider collider = target.GetComponent<Collider>();
+		Input.mousePosition = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
 	}
 
 	static void Catch(Action action)

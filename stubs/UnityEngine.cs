@@ -961,7 +961,7 @@ namespace UnityEngine
 				bool engineType = t.Assembly == typeof(Host).Assembly;
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 				{
-					if (field.IsNotSerialized || field.IsInitOnly || !(field.IsPublic || engineType))
+					if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsInitOnly || !(field.IsPublic || engineType))
 						continue;
 					object value = CopyValue(field.GetValue(source), map);
 					if (value != NotCopied)
