@@ -406,6 +406,7 @@ public static class Scene
 		KarController kar = car.AddComponent<KarController>();
 		kar.RigidBody = body;
 		kar.MaxEngineRPM = 7000;
+		kar.BrakePower = 6000;
 		// The nitrous is armed: a car with a Nitrous part sprays whenever the throttle is full.
 		kar.NosInput = 2;
 		kar.BodyCollider = Box("Body", car.transform, new Vector3(0, 0.8f, 0), new Vector3(1.6f, 0.6f, 4.2f), Color.white).AddComponent<MeshCollider>();

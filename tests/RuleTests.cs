@@ -64,8 +64,6 @@ public class RuleTests : GameTest
 		Assert.True(kar.EngineRPM < kar.AutoShiftPoint);
 		kar.Vehiclecontroller.throttleInput = 0;
 		kar.Vehiclecontroller.brakeInput = 1;
-		kar.BrakePower = 5000;
-		kar.SetVehicleController();
 		for (int i = 0; i < 1500 && kar.CurrentGear == 1; i++)
 			Host.Frame();
 		Assert.Equal(0, kar.CurrentGear);

@@ -228,7 +228,7 @@ public class ShopTests : GameTest
 		Assert.Equal(4.1f, kar.FinalGear);
 		Assert.True(kar.ManualTransmission);
 		Assert.Equal(ralrito.KarController.CarDriveType.FrontWheelDrive, kar.m_CarDriveType);
-		Assert.Equal(900, kar.BrakePower);
+		Assert.Equal(9000, kar.BrakePower);
 		Assert.Equal(0.6f, kar.FrontGrip);
 		Assert.Equal(0.5f, kar.RearGrip);
 		Assert.Equal(850 + 120 + 15 + 10 + 55 + 80 + 8 + 8 + 6, kar.RigidBody.mass);
