@@ -106,9 +106,6 @@ public class CarControlUI : MonoBehaviour {
 		// Uses the max RPM as a divisor, so it must not be zero.
 		RPMNeedleRotation = RPMNeedleMaxRot * core.CarControl.EngineRPM /core.CarControl.MaxEngineRPM;
 
-		// Dividing by max/current again squares the ratio: at half of max RPM with 220 degrees the
-		// needle reads 55 degrees, not 110. At zero RPM this divides by infinity.
-		RPMNeedleRotation/= core.CarControl.MaxEngineRPM / core.CarControl.EngineRPM;
 	
 
 		

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -184,38 +185,19 @@ public class Core : MonoBehaviour {
 	/// </summary>
 	public static float CalculateCarPrice(Cars car)
 	{
-		float price = car.CarPrice;
-		foreach (EngineParts e in car.engine)
-			price += e.PartsPrice;
-		foreach (TransmissionParts t in car.TransmissionParts)
-			price += t.PartsPrice;
-		foreach (DriveParts d in car.Drive)
-			price += d.PartsPrice;
-		foreach (BodyParts b in car.Body)
-			price += b.PartsPrice;
-		return price;
+		return car.CarPrice + car.engine.Sum(e => e.PartsPrice) + car.TransmissionParts.Sum(t => t.PartsPrice)
+			+ car.Drive.Sum(d => d.PartsPrice) + car.Body.Sum(b => b.PartsPrice);
 	}
 
 	static float CarHorsePower(Cars car)
 	{
-		float horsePower = car.HorsePower;
-		foreach (EngineParts e in car.engine)
-			horsePower += e.HorsePower;
-		return horsePower;
+		return car.HorsePower + car.engine.Sum(e => e.HorsePower);
 	}
 
 	static float CarWeight(Cars car)
 	{
-		float weight = car.Weight;
-		foreach (EngineParts e in car.engine)
-			weight += e.Weight;
-		foreach (TransmissionParts t in car.TransmissionParts)
-			weight += t.Weight;
-		foreach (DriveParts d in car.Drive)
-			weight += d.Weight;
-		foreach (BodyParts b in car.Body)
-			weight += b.Weight;
-		return weight;
+		return car.Weight + car.engine.Sum(e => e.Weight) + car.TransmissionParts.Sum(t => t.Weight)
+			+ car.Drive.Sum(d => d.Weight) + car.Body.Sum(b => b.Weight);
 	}
 
 	/// <summary>

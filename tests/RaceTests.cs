@@ -33,6 +33,8 @@ public class RaceTests : GameTest
 		Assert.Equal("1,285 RPM", Text(Race + "/RPM"));
 		Assert.Equal("1", Text(Race + "/Gear"));
 		Assert.Equal("12", Text(Race + "/BoostGauge/MaxPsi"));
+		Play("wait 50");
+		Assert.Equal(360 - 220 * Kar.IdleRPM / Kar.MaxEngineRPM, Program.Find(Race + "/RPMNeedle").transform.eulerAngles.z, 0);
 		Assert.False(Shown("Canvas/GarageUI"));
 		Assert.Equal(CamControl.Camtype.RaceView, core.camControl.camtype);
 		Play("key UpArrow 200");
