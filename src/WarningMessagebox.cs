@@ -16,8 +16,8 @@ public class WarningMessagebox : MonoBehaviour {
 	Image.color = Colors[1];
 		Message.text = message;
 		MessageBox.SetActive(true);
-		// A pending Invoke from an earlier message is not cancelled, so a new message can close
-		// early.
+		// A pending Invoke from an earlier message is cancelled, so each message stays its full time.
+		CancelInvoke("SetInActive");
 		Invoke("SetInActive",Timer);
 	}
 	
@@ -26,6 +26,7 @@ public class WarningMessagebox : MonoBehaviour {
 		Image.color = Colors[0];
 		Message.text = message;
 		MessageBox.SetActive(true);
+		CancelInvoke("SetInActive");
 		Invoke("SetInActive",Timer);
 	}
 
@@ -34,6 +35,7 @@ public class WarningMessagebox : MonoBehaviour {
 		Image.color = Colors[0];
 		Message.text = message;
 		MessageBox.SetActive(true);
+		CancelInvoke("SetInActive");
 		Invoke("SetInActive",3);
 	}
 

@@ -206,6 +206,11 @@ namespace UnityEngine
 			Host.invokes.Add(new Host.PendingInvoke { target = this, method = methodName, due = Time.time + time });
 		}
 
+		public void CancelInvoke(string methodName)
+		{
+			Host.invokes.RemoveAll(i => i.target == this && i.method == methodName);
+		}
+
 		public static void print(object message) { Debug.Log(message); }
 	}
 

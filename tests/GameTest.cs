@@ -20,6 +20,7 @@ public abstract class GameTest
 		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		Host.Reset();
 		Data.GameSave = (Data)Activator.CreateInstance(typeof(Data), true);
+		Core.TempCarInst = null;
 		Garage.CarSelected = 0;
 		CarShops.carselected = 0;
 		DragRaceManager.RaceStarted = false;

@@ -62,6 +62,8 @@ public class WorldTests : GameTest
 	public void WarningHidesAfterItsTimeAndGreenMessageTakesTheSecondColour()
 	{
 		WarningMessagebox box = core.warningmessagebox;
+		box.WarningMessage("Earlier", 1);
+		Play("wait 40");
 		box.WarningMessage("Careful");
 		Assert.Equal(box.Colors[0], box.Image.color);
 		Play("wait 149");
