@@ -547,40 +547,25 @@ public class Core : MonoBehaviour {
 	{
 		string partName = tapped.name;
 		Transform pivot = tapped.parent;
-		int type;
-		if (pivot.name == EnginePivot && car.engine.Exists(e => e.PartsName == partName))
-		{
-			EngineParts part = car.engine.Find(e => e.PartsName == partName);
-			car.engine.Remove(part);
-			AddEngine(part);
-			type = 0;
-		}
-		else if (pivot.name == EnginePivot && car.TransmissionParts.Exists(t => t.PartsName == partName))
-		{
-			TransmissionParts part = car.TransmissionParts.Find(t => t.PartsName == partName);
-			car.TransmissionParts.Remove(part);
-			AddTransmission(part);
-			type = 1;
-		}
-		else if (car.Drive.Exists(d => d.PartsName == partName && d.location.ToString() == pivot.name))
-		{
-			DriveParts part = car.Drive.Find(d => d.PartsName == partName && d.location.ToString() == pivot.name);
-			car.Drive.Remove(part);
-			AddDrive(part);
-			type = 2;
-		}
-		else if (pivot.gameObject == TempCarInst && car.Body.Exists(b => b.PartsName == partName))
-		{
-			BodyParts part = car.Body.Find(b => b.PartsName == partName);
-			car.Body.Remove(part);
-			AddBody(part);
-			type = 3;
-		}
-		else
-		{
+		bool onEngine = pivot.name == EnginePivot;
+		int type = onEngine && MoveBack(car.engine, Data.GameSave.engineParts, e => e.PartsName == partName) ? 0
+			: onEngine && MoveBack(car.TransmissionParts, Data.GameSave.transmissionParts, t => t.PartsName == partName) ? 1
+			: MoveBack(car.Drive, Data.GameSave.driveParts, d => d.PartsName == partName && d.location.ToString() == pivot.name) ? 2
+			: pivot.gameObject == TempCarInst && MoveBack(car.Body, Data.GameSave.bodyParts, b => b.PartsName == partName) ? 3
+			: -1;
+		if (type < 0)
 			return false;
-		}
 		garage.SelectPartsType(type);
+		return true;
+	}
+
+	static bool MoveBack<T>(List<T> mounted, List<T> inventory, Predicate<T> match) where T : class
+	{
+		T part = mounted.Find(match);
+		if (part == null)
+			return false;
+		mounted.Remove(part);
+		inventory.Add(part);
 		return true;
 	}
 

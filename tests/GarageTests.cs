@@ -24,6 +24,8 @@ public class GarageTests : GameTest
 		Assert.Contains("Horsepower: 60\nWeight: 990 kg", Text(CarMenu + "/Info/Text"));
 		Assert.False(Shown(Car + "/EnginePivot/I4 Block"));
 		Assert.Empty(Data.GameSave.CarsOwn[0].engine);
+		Play("tap " + Car + "/FR/Steel Wheel");
+		Assert.Equal(DriveParts.Locations.FR, Assert.Single(Data.GameSave.driveParts).location);
 		Play("click Canvas/ExitView");
 		Assert.Equal(Core.GameMode.Garage, core.gamemode);
 		Assert.Equal(Color.white, button.color);
