@@ -147,10 +147,9 @@ namespace UnityEngine
 		/// <summary>The first active object with that name.</summary>
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject root in Host.roots.ToArray())
-				foreach (GameObject go in Host.Tree(root))
-					if (go.name == name && go.activeInHierarchy)
-						return go;
+			foreach (GameObject go in Host.World())
+				if (go.name == name && go.activeInHierarchy)
+					return go;
 			return null;
 		}
 	}
@@ -424,10 +423,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (GameObject root in Host.roots)
-					foreach (Camera c in root.GetComponentsInChildren<Camera>())
-						if (c.gameObject.tag == "MainCamera" && c.enabled)
-							return c;
+				foreach (Camera c in Host.Active<Camera>())
+					if (c.gameObject.tag == "MainCamera" && c.enabled)
+						return c;
 				return null;
 			}
 		}
@@ -465,7 +463,7 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
-			foreach (Collider c in Host.ActiveColliders())
+			foreach (Collider c in Host.Active<Collider>())
 			{
 				if (c.HasBounds && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && (!found || d < hitInfo.distance))
 				{
@@ -831,7 +829,8 @@ namespace UnityEngine
 				Collect(child.gameObject, list);
 		}
 
-		static List<GameObject> World()
+		/// <summary>Every object, parents before children.</summary>
+		internal static List<GameObject> World()
 		{
 			List<GameObject> list = new List<GameObject>();
 			foreach (GameObject root in roots.ToArray())
@@ -897,10 +896,16 @@ namespace UnityEngine
 			go.SetActive(false);
 			go.transform.Attach(null);
 			roots.Remove(go);
-			foreach (GameObject child in Tree(go))
+			MarkDestroyed(go);
+		}
+
+		/// <summary>Marks the object, all below it and their components destroyed.</summary>
+		static void MarkDestroyed(GameObject top)
+		{
+			foreach (GameObject go in Tree(top))
 			{
-				child.destroyed = true;
-				foreach (Component c in child.components)
+				go.destroyed = true;
+				foreach (Component c in go.components)
 					c.destroyed = true;
 			}
 		}
@@ -1009,14 +1014,15 @@ namespace UnityEngine
 			return NotCopied;
 		}
 
-		internal static List<Collider> ActiveColliders()
+		/// <summary>The components of type T on active objects, in world order.</summary>
+		internal static List<T> Active<T>() where T : Component
 		{
-			List<Collider> list = new List<Collider>();
+			List<T> list = new List<T>();
 			foreach (GameObject go in World())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components)
-						if (c is Collider collider)
-							list.Add(collider);
+						if (c is T found)
+							list.Add(found);
 			return list;
 		}
 
@@ -1048,11 +1054,8 @@ namespace UnityEngine
 				if (b.started)
 					Call(b, "FixedUpdate");
 			});
-			foreach (GameObject go in World())
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components.ToArray())
-						if (c is Rigidbody body)
-							body.Step(Time.deltaTime);
+			foreach (Rigidbody body in Active<Rigidbody>())
+				body.Step(Time.deltaTime);
 			Triggers();
 			ForEachBehaviour(b =>
 			{
@@ -1077,7 +1080,7 @@ namespace UnityEngine
 		/// </summary>
 		static void Triggers()
 		{
-			List<Collider> colliders = ActiveColliders();
+			List<Collider> colliders = Active<Collider>();
 			HashSet<(Collider, Collider)> seen = new HashSet<(Collider, Collider)>();
 			foreach (Collider trigger in colliders)
 			{
@@ -1118,12 +1121,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject root in roots.ToArray())
-				foreach (GameObject go in Tree(root))
-				{
-					go.destroyed = true;
-					foreach (Component c in go.components)
-						c.destroyed = true;
-				}
+				MarkDestroyed(root);
 			roots.Clear();
 			pendingDestroys.Clear();
 			invokes.Clear();
