@@ -38,11 +38,11 @@ namespace EVP
 		public const float WToRpm = 60f / (2f * Mathf.PI);
 
 		public Wheel[] wheels = new Wheel[0];
-		public float maxSteerAngle = 35;
-		public float tireFriction = 1;
-		public float tireFrictionBalance = 0.5f;
-		public float maxDriveForce = 2000;
-		public float maxBrakeForce = 3000;
+		public float maxSteerAngle;
+		public float tireFriction;
+		public float tireFrictionBalance;
+		public float maxDriveForce;
+		public float maxBrakeForce;
 		public float driveBalance = 0.5f;
 		public bool disallowRuntimeChanges;
 
@@ -78,10 +78,7 @@ namespace EVP
 			body.velocity = transform.forward * speed;
 			for (int i = 0; i < wheels.Length; i++)
 			{
-				WheelData wheel = wheelData[i];
-				wheel.grounded = true;
-				wheel.velocity = body.velocity;
-				wheel.angularVelocity = wheels[i].wheelCollider == null ? 0 : speed / wheels[i].wheelCollider.radius;
+				wheelData[i].angularVelocity = wheels[i].wheelCollider == null ? 0 : speed / wheels[i].wheelCollider.radius;
 			}
 		}
 	}

@@ -6,12 +6,7 @@ namespace GoogleMobileAds.Api
 {
 	public static class MobileAds
 	{
-		public static string appId { get; private set; }
-
-		public static void Initialize(string appId)
-		{
-			MobileAds.appId = appId;
-		}
+		public static void Initialize(string appId) { }
 	}
 
 	public class AdRequest

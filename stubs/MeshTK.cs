@@ -8,7 +8,7 @@ namespace MeshTK
 	{
 		/// <summary>
 		/// Merges every MeshFilter mesh below go into one mesh on go's own MeshFilter (added if
-		/// missing), in go's space, and switches the merged renderers off.
+		/// missing), in go's space.
 		/// </summary>
 		public static void CombineChildren(GameObject go)
 		{
@@ -24,9 +24,6 @@ namespace MeshTK
 					vertices.Add(toLocal * (filter.transform.position + filter.transform.rotation * v - go.transform.position));
 				foreach (int index in filter.sharedMesh.triangles)
 					triangles.Add(start + index);
-				Renderer renderer = filter.GetComponent<Renderer>();
-				if (renderer != null)
-					renderer.enabled = false;
 			}
 			MeshFilter own = go.GetComponent<MeshFilter>();
 			if (own == null)

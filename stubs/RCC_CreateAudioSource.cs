@@ -12,8 +12,6 @@ public static class RCC_CreateAudioSource
 		holder.transform.localPosition = Vector3.zero;
 		holder.transform.localRotation = Quaternion.identity;
 		AudioSource source = holder.AddComponent<AudioSource>();
-		source.minDistance = minDistance;
-		source.maxDistance = maxDistance;
 		source.volume = volume;
 		source.clip = audioClip;
 		source.loop = loop;
@@ -24,9 +22,6 @@ public static class RCC_CreateAudioSource
 
 	public static AudioHighPassFilter NewHighPassFilter(AudioSource source, float freq, int resonance)
 	{
-		AudioHighPassFilter filter = source.gameObject.AddComponent<AudioHighPassFilter>();
-		filter.cutoffFrequency = freq;
-		filter.highpassResonanceQ = resonance;
-		return filter;
+		return source.gameObject.AddComponent<AudioHighPassFilter>();
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine.UI
 
 		public float minValue
 		{
-			get { return min; }
 			set
 			{
 				min = value;
@@ -43,7 +42,6 @@ namespace UnityEngine.UI
 
 		public float maxValue
 		{
-			get { return max; }
 			set
 			{
 				max = value;

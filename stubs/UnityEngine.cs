@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object o) { return o is Object other ? this == other : o == null && IsNull(this); }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
@@ -60,8 +59,6 @@ namespace UnityEngine
 				return;
 			if (obj is GameObject go)
 				Host.DestroyGameObject(go);
-			else if (obj is Component c)
-				Host.DestroyComponent(c);
 			else
 				obj.destroyed = true;
 		}
@@ -133,11 +130,11 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> found = new List<T>();
 			foreach (GameObject go in Host.Tree(this))
-				if (includeInactive || go.activeInHierarchy)
+				if (go.activeInHierarchy)
 					foreach (Component c in go.components)
 						if (c is T t)
 							found.Add(t);
@@ -168,11 +165,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return owner.transform; } }
 
-		public override string name
-		{
-			get { return owner.name; }
-			set { owner.name = value; }
-		}
+		public override string name { get { return owner.name; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 	}
@@ -244,19 +237,11 @@ namespace UnityEngine
 			set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-		public Transform parent
-		{
-			get { return parentTransform; }
-			set { SetParent(value); }
-		}
+		public Transform parent { get { return parentTransform; } }
 
 		/// <summary>Moves the object under a new parent, keeping its world position and rotation.</summary>
 		public void SetParent(Transform newParent)
@@ -450,7 +435,6 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
 		public float distance;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
@@ -467,7 +451,7 @@ namespace UnityEngine
 			{
 				if (c.HasBounds && c.bounds.IntersectRay(ray, out float d) && d <= maxDistance && (!found || d < hitInfo.distance))
 				{
-					hitInfo = new RaycastHit { point = ray.GetPoint(d), distance = d, collider = c };
+					hitInfo = new RaycastHit { distance = d, collider = c };
 					found = true;
 				}
 			}
@@ -521,19 +505,15 @@ namespace UnityEngine
 	public class MeshCollider : Collider
 	{
 		public bool convex;
-		Mesh mesh;
 
-		/// <summary>The mesh given, else the one on this object's MeshFilter.</summary>
+		/// <summary>The mesh on this object's MeshFilter.</summary>
 		public Mesh sharedMesh
 		{
 			get
 			{
-				if (mesh != null)
-					return mesh;
 				MeshFilter filter = GetComponent<MeshFilter>();
 				return filter == null ? null : filter.sharedMesh;
 			}
-			set { mesh = value; }
 		}
 
 		internal override bool HasBounds { get { return sharedMesh != null && sharedMesh.vertices.Length > 0; } }
@@ -564,8 +544,6 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
-		FreezePositionX = 2,
-		FreezePositionY = 4,
 		FreezePositionZ = 8,
 	}
 
@@ -579,10 +557,6 @@ namespace UnityEngine
 
 		internal void Step(float dt)
 		{
-			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0)
-				velocity.x = 0;
-			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0)
-				velocity.y = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0)
 				velocity.z = 0;
 			transform.position = transform.position + velocity * dt;
@@ -611,12 +585,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-
-		public Mesh mesh
-		{
-			get { return sharedMesh; }
-			set { sharedMesh = value; }
-		}
 	}
 
 	public class Material : Object
@@ -634,7 +602,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 		[NonSerialized] bool ownMaterial;
 
@@ -650,37 +617,23 @@ namespace UnityEngine
 				}
 				return sharedMaterial;
 			}
-			set
-			{
-				sharedMaterial = value;
-				ownMaterial = true;
-			}
 		}
 	}
 
 	public class MeshRenderer : Renderer { }
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public RenderTexture(int width, int height, int depth) { }
 	}
 
 	public class AudioClip : Object
 	{
-		public float length { get; private set; }
-
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name };
 		}
 	}
 
@@ -691,8 +644,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public float minDistance = 1;
-		public float maxDistance = 500;
 		[NonSerialized] bool playing;
 
 		public bool isPlaying { get { return playing; } }
@@ -707,11 +658,7 @@ namespace UnityEngine
 		public void Stop() { playing = false; }
 	}
 
-	public class AudioHighPassFilter : Behaviour
-	{
-		public float cutoffFrequency = 5000;
-		public float highpassResonanceQ = 1;
-	}
+	public class AudioHighPassFilter : Behaviour { }
 
 	public class ScriptableObject : Object
 	{
@@ -739,11 +686,6 @@ namespace UnityEngine
 	/// <summary>Reads JSON into the public fields of an object; object references are not read.</summary>
 	public static class JsonUtility
 	{
-		public static T FromJson<T>(string json)
-		{
-			return (T)Read(JsonDocument.Parse(json).RootElement, typeof(T));
-		}
-
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{
 			Fill(objectToOverwrite, JsonDocument.Parse(json).RootElement);
@@ -910,14 +852,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void DestroyComponent(Component c)
-		{
-			if (c is Behaviour b && b.enabled && c.gameObject.live)
-				Call(c, "OnDisable");
-			c.gameObject.components.Remove(c);
-			c.destroyed = true;
-		}
-
 		/// <summary>
 		/// Instantiate: copies the object and all below it with their components. Fields are copied
 		/// as Unity serializes them: lists, arrays and [Serializable] classes deep, references into
@@ -1034,13 +968,9 @@ namespace UnityEngine
 						action(b);
 		}
 
-		/// <summary>
-		/// One frame: Start for new behaviours, one fixed step of 0.02 s (FixedUpdate, rigidbodies,
-		/// triggers), Update, due Invokes, pending Destroys; input edges are cleared at the end.
-		/// </summary>
-		public static void Frame()
+		/// <summary>Start for behaviours that are new and active.</summary>
+		static void StartNew()
 		{
-			Time.time += Time.deltaTime;
 			ForEachBehaviour(b =>
 			{
 				if (!b.started)
@@ -1049,6 +979,17 @@ namespace UnityEngine
 					Call(b, "Start");
 				}
 			});
+		}
+
+		/// <summary>
+		/// One frame: Start for new behaviours, one fixed step of 0.02 s (FixedUpdate, rigidbodies,
+		/// triggers), Update, due Invokes, Start for behaviours switched on during the frame,
+		/// pending Destroys; input edges are cleared at the end.
+		/// </summary>
+		public static void Frame()
+		{
+			Time.time += Time.deltaTime;
+			StartNew();
 			ForEachBehaviour(b =>
 			{
 				if (b.started)
@@ -1068,6 +1009,7 @@ namespace UnityEngine
 				if (due.target)
 					Call(due.target, due.method);
 			}
+			StartNew();
 			foreach (Object o in pendingDestroys.ToArray())
 				Object.DestroyImmediate(o);
 			pendingDestroys.Clear();
@@ -1147,10 +1089,7 @@ namespace UnityEngine
 
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 	}
 
 	public struct Vector3
@@ -1197,7 +1136,6 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -1205,7 +1143,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Vector3 v && this == v; }
 		public override int GetHashCode() { return HashCode.Combine(x, y, z); }
-		public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -1328,8 +1265,6 @@ namespace UnityEngine
 			return Normalize(q);
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
 		static Quaternion Normalize(Quaternion q)
 		{
 			float m = Mathf.Sqrt(Dot(q, q));
@@ -1373,8 +1308,6 @@ namespace UnityEngine
 		public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
 		public static Color white { get { return new Color(1, 1, 1); } }
 		public static Color black { get { return new Color(0, 0, 0); } }
-
-		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public struct Ray
@@ -1387,8 +1320,6 @@ namespace UnityEngine
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
-
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	/// <summary>An axis-aligned box in world space.</summary>
@@ -1460,7 +1391,6 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0, 1); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float InverseLerp(float a, float b, float value) { return a == b ? 0 : Clamp01((value - a) / (b - a)); }
@@ -1516,7 +1446,5 @@ namespace UnityEngine
 
 		/// <summary>An integer from min up to, not including, max.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 	}
 }

@@ -66,16 +66,16 @@ public class GarageTests : GameTest
 		Play("tap " + Car + "/EnginePivot/I4 Block", "tap " + Car + "/EnginePivot/4-Speed Auto");
 		Assert.Equal("4-Speed Auto", Text("Canvas/ModMenu/PartName"));
 		Assert.Equal("Shift RPM: 5000", Text("Canvas/ModMenu/PartValue"));
-		Play("slide Canvas/ModMenu/Value 4000", "click Canvas/ModMenu/Cancel");
-		Assert.False(Shown("Canvas/ModMenu"));
-		Assert.Equal(5000, gearbox.AutoCurrentShift);
-		Assert.Equal(200, Data.GameSave.Money);
-
-		Play("tap " + Car + "/EnginePivot/4-Speed Auto", "slide Canvas/ModMenu/Value 6200.4");
+		Play("slide Canvas/ModMenu/Value 6200.4");
 		Assert.Equal("Shift RPM: 6200", Text("Canvas/ModMenu/PartValue"));
 		Play("click Canvas/ModMenu/Accept");
 		Assert.Equal(145, Data.GameSave.Money);
 		Assert.Equal(6200.4f, gearbox.AutoCurrentShift);
+
+		Play("tap " + Car + "/EnginePivot/4-Speed Auto", "slide Canvas/ModMenu/Value 4000", "click Canvas/ModMenu/Cancel");
+		Assert.False(Shown("Canvas/ModMenu"));
+		Assert.Equal(6200.4f, gearbox.AutoCurrentShift);
+		Assert.Equal(145, Data.GameSave.Money);
 		Play("click Canvas/GarageUI/Menu/Race");
 		Assert.Equal(6200.4f, core.CarControl.AutoShiftPoint);
 	}
