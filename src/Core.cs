@@ -257,6 +257,7 @@ public class Core : MonoBehaviour {
 		Data.GameSave.CarsOwn.RemoveAt(index);
 		Destroy(TempCarInst);
 		carMenu.gameObject.SetActive(false);
+		Garage.CarSelected = 0;
 		garage.CarsUpdate();
 		BuySound.Play();
 	}
@@ -604,6 +605,8 @@ public class Core : MonoBehaviour {
 	public void ExitRace()
 	{
 		gamemode = GameMode.Garage;
+		DragRaceManager.RaceStarted = false;
+		DragRaceManager.CountDown = 3;
 		RaceUI.SetActive(false);
 		garage.gameObject.SetActive(true);
 		InstantiateCar(Garage.CarSelected, Data.GameSave.CarsOwn, GarageCarSpawn[GarageSelected]);

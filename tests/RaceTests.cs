@@ -37,7 +37,8 @@ public class RaceTests : GameTest
 		Assert.Equal(360 - 220 * Kar.IdleRPM / Kar.MaxEngineRPM, Program.Find(Race + "/RPMNeedle").transform.eulerAngles.z, 0);
 		Assert.False(Shown("Canvas/GarageUI"));
 		Assert.Equal(CamControl.Camtype.RaceView, core.camControl.camtype);
-		Play("key UpArrow 200");
+		Play("wait 200", "key UpArrow 200");
+		Assert.True(DragRaceManager.RaceStarted);
 		Assert.InRange(Vector3.Distance(Camera.main.transform.position, Core.TempCarInst.transform.position), 5, 8);
 
 		Play("click " + Race + "/Exit");
@@ -47,6 +48,8 @@ public class RaceTests : GameTest
 		Assert.True(Shown("Canvas/GarageUI/Menu/Race"));
 		Assert.False(Shown(Race));
 		Assert.Equal(CamControl.Camtype.BodyView, core.camControl.camtype);
+		Play("click Canvas/GarageUI/Menu/Race", "wait 155");
+		Assert.Equal("3", Text(Race + "/CountDown"));
 	}
 
 	[Fact]
@@ -123,7 +126,7 @@ public class RaceTests : GameTest
 	public void DragRaceCountsDownTimesTheQuarterMileAndEndsAfterFortySeconds()
 	{
 		StartRace();
-		Play("wait 2");
+		Play("wait 200", "click " + Race + "/Exit", "click Canvas/GarageUI/Menu/Race", "wait 2");
 		Assert.Equal("You are at the starting line,stop your car to start race!", Text(Message));
 		Assert.Equal(core.warningmessagebox.Colors[1], core.warningmessagebox.Image.color);
 		List<string> countDown = new List<string>();
@@ -142,9 +145,11 @@ public class RaceTests : GameTest
 		Assert.InRange(time, 15, 40);
 		Assert.Equal("1/4 mile time: " + time.ToString("F") + "\nBest 1/4 mile time: " + time.ToString("F"), Text(Race + "/RaceTime"));
 
-		Play("click " + Race + "/Exit", "click Canvas/GarageUI/Menu/Race", "wait 2300");
+		Play("click " + Race + "/Exit", "click Canvas/GarageUI/Menu/Race", "wait 250", "key UpArrow 20", "wait 2050");
 		Assert.Equal("Race Over!", Text(Message));
 		Assert.False(DragRaceManager.RaceStarted);
+		Play("wait 150");
+		Assert.False(Shown(Message));
 	}
 
 	[Fact]

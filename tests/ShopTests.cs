@@ -47,6 +47,12 @@ public class ShopTests : GameTest
 		Assert.False(Shown(GarageCar + "[0]"));
 		Assert.False(Shown("World/GarageSpawn/Car(Clone)"));
 		Assert.False(Shown(CarMenu));
+
+		Data.GameSave.Money = 600;
+		BuyAndChooseFirstCar();
+		BuyAndChooseFirstCar();
+		Play("click " + GarageCar + "[1]", "click " + CarMenu + "/BuySell", "click Canvas/GarageUI/Menu/Race");
+		Assert.Same(core.RaceCarSpawn, Core.TempCarInst.transform.parent);
 	}
 
 	[Fact]

@@ -50,11 +50,10 @@ namespace ralrito
         {
             idletimer();
 
-            // This check stays true after a time-out, because Racetime is only reset when the next
-            // countdown runs, so the warning repeats every frame until then.
             if (Racetime > 40)
             {
                 core.warningmessagebox.WarningMessage("Race Over!");
+                Racetime = 0;
 
                 //Player is too slow, end the race
                 RaceStarted = false;
@@ -63,8 +62,7 @@ namespace ralrito
             //Count down state, start when the player enters the Starting line and remains idle for 3 seconds
             if ((idletime < 0) && Startingline.InsideTrigger && !RaceStarted)
             {
-                // Racetime is reset here so that the previous race's value stops the time-out
-                // message and starts the new race at zero.
+                // Racetime is reset here so that the new race starts at zero.
                 Racetime = 0;
 
                 //Display the Countdown text
