@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text;
 using GoogleMobileAds.Api;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -54,6 +55,12 @@ public static class Program
 				PointAt(target);
 				Input.ReleaseMouseButton(0);
 				break;
+			case "press" when target != null && target.GetComponent<EventTrigger>() != null:
+				Pointer(target, EventTriggerType.PointerDown);
+				break;
+			case "release" when target != null && target.GetComponent<EventTrigger>() != null:
+				Pointer(target, EventTriggerType.PointerUp);
+				break;
 			case "key" when words.Length > 1 && Enum.TryParse(words[1], out KeyCode key) && (words.Length == 2 || int.TryParse(words[2], out count) && count > 0):
 				Input.PressKey(key);
 				for (int i = words.Length == 2 ? 1 : int.Parse(words[2]); i > 0; i--)
@@ -78,6 +85,8 @@ public static class Program
 			case "drop":
 			case "slide":
 			case "tap":
+			case "press":
+			case "release":
 				return (target == null ? "no object at " : "not a control for " + words[0] + ": ") + path + "\n";
 			default:
 				return "unknown command: " + line.Trim() + "\n";
@@ -91,6 +100,14 @@ public static class Program
 	{
 		Collider collider = target.GetComponent<Collider>();
 		Input.mousePosition = Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
+	}
+
+	/// <summary>Runs the object's EventTrigger entries for that pointer event.</summary>
+	static void Pointer(GameObject target, EventTriggerType type)
+	{
+		foreach (EventTrigger.Entry entry in target.GetComponent<EventTrigger>().triggers)
+			if (entry.eventID == type)
+				Catch(() => entry.callback.Invoke(new PointerEventData(EventSystem.current)));
 	}
 
 	static void Catch(Action action)
@@ -171,6 +188,8 @@ public static class Program
 			string line = path;
 			if (go.GetComponent<Button>() != null)
 				line += " [button]";
+			if (go.GetComponent<EventTrigger>() != null)
+				line += " [press]";
 			if (go.GetComponent<Slider>() != null)
 				line += " [slider " + go.GetComponent<Slider>().value.ToString(CultureInfo.InvariantCulture) + "]";
 			if (go.GetComponent<Dropdown>() != null)

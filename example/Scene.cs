@@ -169,6 +169,10 @@ public static class Scene
 		controlUI.BoostNeedle = Node("BoostNeedle", controlUI.BoostGuage.transform).transform;
 		controlUI.ShiftUp = MakeButton("ShiftUp", raceUI.transform, "Shift Up", () => controlUI.Shift(1)).gameObject;
 		controlUI.ShiftDown = MakeButton("ShiftDown", raceUI.transform, "Shift Down", () => controlUI.Shift(0)).gameObject;
+		MakeHold("Gas", raceUI.transform, controlUI.Throttle, 1);
+		MakeHold("Brake", raceUI.transform, controlUI.Brake, 1);
+		MakeHold("Left", raceUI.transform, controlUI.Steer, -1);
+		MakeHold("Right", raceUI.transform, controlUI.Steer, 1);
 		DragRaceManager dragRace = raceUI.AddComponent<DragRaceManager>();
 		dragRace.core = core;
 		dragRace.CountDownDisplay = Label("CountDown", raceUI.transform, "");
@@ -340,6 +344,21 @@ public static class Scene
 		if (onClick != null)
 			button.onClick.AddListener(onClick);
 		return button;
+	}
+
+	/// <summary>An on-screen control: input(value) when the pointer goes down on it, input(0) when it goes up.</summary>
+	static void MakeHold(string name, Transform parent, UnityAction<float> input, float value)
+	{
+		GameObject go = Node(name, parent);
+		go.AddComponent<Image>();
+		go.AddComponent<Text>().text = name;
+		EventTrigger trigger = go.AddComponent<EventTrigger>();
+		EventTrigger.Entry down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+		down.callback.AddListener(data => input(value));
+		EventTrigger.Entry up = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
+		up.callback.AddListener(data => input(0));
+		trigger.triggers.Add(down);
+		trigger.triggers.Add(up);
 	}
 
 	static AudioClip Clip(string name)

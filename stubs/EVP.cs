@@ -1,6 +1,7 @@
 // Stand-in for EVP, a vehicle-physics asset: not the asset. Each fixed step the drive force
 // (throttle * maxDriveForce), less the brake force against the motion, changes the speed along the
-// car's forward; the rigidbody carries it, and the wheels turn at speed / radius.
+// car's forward; the steered wheels turn the car, the rigidbody carries it, and the wheels turn at
+// speed / radius.
 using System;
 using UnityEngine;
 
@@ -75,6 +76,14 @@ namespace EVP
 			speed += throttleInput * maxDriveForce / body.mass * Time.deltaTime;
 			float braking = brakeInput * maxBrakeForce / body.mass * Time.deltaTime;
 			speed = speed > 0 ? Mathf.Max(0, speed - braking) : Mathf.Min(0, speed + braking);
+			// Turns about the up axis at speed * tan(steer angle) / wheelbase.
+			Wheel steered = Array.Find(wheels, w => w.steer && w.wheelCollider != null);
+			Wheel other = Array.Find(wheels, w => !w.steer && w.wheelCollider != null);
+			if (steered != null && other != null)
+			{
+				float wheelbase = Mathf.Abs(Vector3.Dot(steered.wheelCollider.transform.position - other.wheelCollider.transform.position, transform.forward));
+				transform.Rotate(new Vector3(0, speed * Mathf.Tan(steerInput * maxSteerAngle * Mathf.Deg2Rad) / wheelbase * Mathf.Rad2Deg * Time.deltaTime, 0));
+			}
 			body.velocity = transform.forward * speed;
 			for (int i = 0; i < wheels.Length; i++)
 			{

@@ -1,6 +1,7 @@
 // Stand-in for Unity's event system (UnityEngine.EventSystems). The UI is not drawn, so a raycast
-// into it finds nothing.
+// into it finds nothing; the host runs an EventTrigger's entries when the pointer goes down or up.
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
@@ -19,7 +20,9 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public class PointerEventData
+	public class BaseEventData { }
+
+	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position;
 
@@ -27,4 +30,22 @@ namespace UnityEngine.EventSystems
 	}
 
 	public struct RaycastResult { }
+
+	public enum EventTriggerType
+	{
+		PointerDown,
+		PointerUp,
+	}
+
+	/// <summary>Calls each entry's callback when the pointer event of its eventID reaches the object.</summary>
+	public class EventTrigger : MonoBehaviour
+	{
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public UnityEvent<BaseEventData> callback = new UnityEvent<BaseEventData>();
+		}
+
+		public List<Entry> triggers = new List<Entry>();
+	}
 }

@@ -56,6 +56,16 @@ public class RaceTests : GameTest
 	public void DrivingAcceleratesShiftsBrakesAndSteers()
 	{
 		StartRace();
+		Transform car = Core.TempCarInst.transform;
+		float x = car.position.x;
+		Play("press " + Race + "/Gas", "press " + Race + "/Left", "wait 100");
+		Assert.True(Kar.SpeedMPH > 1);
+		Assert.True(car.position.x < x - 0.1f);
+		Assert.True(car.forward.x < -0.1f);
+		Play("release " + Race + "/Gas", "release " + Race + "/Left", "press " + Race + "/Brake", "wait 150");
+		Assert.Equal("R", Text(Race + "/Gear"));
+		Play("release " + Race + "/Brake");
+
 		Play("key UpArrow 600");
 		float speed = Kar.SpeedMPH;
 		Assert.True(speed > 20);
