@@ -60,9 +60,12 @@ public class Ads : MonoBehaviour {
     }
 
     /// <summary>
-    /// The ad prompt only opens when an ad is ready; otherwise a new load starts.
+    /// The ad prompt only opens when an ad is ready; otherwise a new load starts. In debug, where
+    /// no ad is requested, nothing happens.
     /// </summary>
     public void CheckAds() {
+        if (debug)
+            return;
         if (interstitial.IsLoaded())
             AdsUI.SetActive(true);
         else {

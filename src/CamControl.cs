@@ -91,6 +91,7 @@ public class CamControl : MonoBehaviour {
 		if(Core.TempCarInst==null) 
 		{
 			BodyCamDistance=FreeCam(BodyCamDistance);
+			BodyCamDistance=Mathf.Clamp(BodyCamDistance,MinBodyCamDistance,MaxBodyCamDistance);
 			roty=Mathf.Clamp(roty,5,75);
 			return;
 		}	

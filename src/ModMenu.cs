@@ -50,7 +50,9 @@ public class ModMenu : MonoBehaviour
     public void Apply()
     {
        
-        // The fee is taken before any field is written, with no balance check.
+        // The fee is taken before any field is written; a player who cannot pay it changes nothing.
+        if (Data.GameSave.Money < 55)
+            return;
         Data.GameSave.Money = Data.GameSave.Money - 55;
         // Each non-null part gets the value through the same fieldInfo, so at most one part should
         // be set before opening the screen.

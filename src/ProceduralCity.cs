@@ -74,8 +74,8 @@ public class ProceduralCity : MonoBehaviour {
 			}
 		}
 
-		//return if there is no road prefab.
-		if (StreetRoads.Length < 1)
+		// Return unless both the road prefab and the crossing prefab are set.
+		if (StreetRoads.Length < 2)
 			return;
 		
 		// Auto Placement of roads.

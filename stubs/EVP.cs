@@ -76,10 +76,11 @@ namespace EVP
 			speed += throttleInput * maxDriveForce / body.mass * Time.deltaTime;
 			float braking = brakeInput * maxBrakeForce / body.mass * Time.deltaTime;
 			speed = speed > 0 ? Mathf.Max(0, speed - braking) : Mathf.Min(0, speed + braking);
-			// Turns about the up axis at speed * tan(steer angle) / wheelbase.
+			// Turns about the up axis at speed * tan(steer angle) / wheelbase, unless the rigidbody's
+			// rotation about it is frozen.
 			Wheel steered = Array.Find(wheels, w => w.steer && w.wheelCollider != null);
 			Wheel other = Array.Find(wheels, w => !w.steer && w.wheelCollider != null);
-			if (steered != null && other != null)
+			if (steered != null && other != null && (body.constraints & RigidbodyConstraints.FreezeRotationY) == 0)
 			{
 				float wheelbase = Mathf.Abs(Vector3.Dot(steered.wheelCollider.transform.position - other.wheelCollider.transform.position, transform.forward));
 				transform.Rotate(new Vector3(0, speed * Mathf.Tan(steerInput * maxSteerAngle * Mathf.Deg2Rad) / wheelbase * Mathf.Rad2Deg * Time.deltaTime, 0));

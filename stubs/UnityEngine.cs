@@ -544,7 +544,11 @@ namespace UnityEngine
 	public enum RigidbodyConstraints
 	{
 		None = 0,
+		FreezePositionX = 2,
+		FreezePositionY = 4,
 		FreezePositionZ = 8,
+		FreezeRotationY = 32,
+		FreezeAll = 126,
 	}
 
 	/// <summary>Each fixed step moves its object by velocity * dt; frozen axes keep no velocity.</summary>
@@ -557,6 +561,10 @@ namespace UnityEngine
 
 		internal void Step(float dt)
 		{
+			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0)
+				velocity.x = 0;
+			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0)
+				velocity.y = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0)
 				velocity.z = 0;
 			transform.position = transform.position + velocity * dt;

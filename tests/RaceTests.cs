@@ -136,7 +136,14 @@ public class RaceTests : GameTest
 	public void DragRaceCountsDownTimesTheQuarterMileAndEndsAfterFortySeconds()
 	{
 		StartRace();
-		Play("wait 200", "click " + Race + "/Exit", "click Canvas/GarageUI/Menu/Race", "wait 2");
+		Transform car = Core.TempCarInst.transform;
+		Play("press " + Race + "/Gas", "press " + Race + "/Left", "wait 80", "release " + Race + "/Gas", "release " + Race + "/Left", "key DownArrow 45", "wait 160");
+		Vector3 held = car.position;
+		float heading = car.eulerAngles.y;
+		Play("press " + Race + "/Gas", "press " + Race + "/Left", "wait 30");
+		Assert.Equal("2", Text(Race + "/CountDown"));
+		Assert.Equal(new[] { held.x, held.z, heading }, new[] { car.position.x, car.position.z, car.eulerAngles.y });
+		Play("release " + Race + "/Gas", "release " + Race + "/Left", "click " + Race + "/Exit", "click Canvas/GarageUI/Menu/Race", "wait 2");
 		Assert.Equal("You are at the starting line,stop your car to start race!", Text(Message));
 		Assert.Equal(core.warningmessagebox.Colors[1], core.warningmessagebox.Image.color);
 		List<string> countDown = new List<string>();
@@ -147,7 +154,7 @@ public class RaceTests : GameTest
 			if (shown != null && (countDown.Count == 0 || countDown[countDown.Count - 1] != shown))
 				countDown.Add(shown);
 			if (shown == "1")
-				Assert.Equal(RigidbodyConstraints.FreezePositionZ, Kar.RigidBody.constraints);
+				Assert.Equal(RigidbodyConstraints.FreezeAll, Kar.RigidBody.constraints);
 		}
 		Assert.Equal(new[] { "3", "2", "1", "Go!" }, countDown);
 		Play("key UpArrow 1800");

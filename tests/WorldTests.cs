@@ -27,6 +27,9 @@ public class WorldTests : GameTest
 
 		city.CreateCity();
 		Assert.Equal(13, t.childCount);
+		city.StreetRoads = new[] { city.StreetRoads[0] };
+		city.CreateCity();
+		Assert.Equal(4, t.childCount);
 	}
 
 	[Fact]
@@ -45,6 +48,14 @@ public class WorldTests : GameTest
 		Assert.Equal("Click on Ads for $500!", Text(Message));
 		Assert.Equal(1000, Data.GameSave.Money);
 		Play("click Canvas/GarageUI/Menu/FreeMoney", "click Canvas/AdsUI/Cancel");
+		Assert.False(Shown("Canvas/AdsUI"));
+
+		// In debug no ad is requested, and the check for one does nothing.
+		Ads debug = core.gameObject.AddComponent<Ads>();
+		debug.debug = true;
+		debug.AdsUI = core.GetComponent<Ads>().AdsUI;
+		Play("wait 1");
+		debug.CheckAds();
 		Assert.False(Shown("Canvas/AdsUI"));
 	}
 

@@ -284,9 +284,8 @@ namespace ralrito
 
         public void PauseCar()
         {
-            // Only Z position is frozen, so the car can still move along X and Y and can rotate
-            // while paused.
-            RigidBody.constraints = RigidbodyConstraints.FreezePositionZ;
+            // Position and rotation are frozen, so the car neither moves nor turns while paused.
+            RigidBody.constraints = RigidbodyConstraints.FreezeAll;
 
             isPause = true;
         }
@@ -613,7 +612,7 @@ namespace ralrito
             {
                 engineSoundOn.pitch = Mathf.Lerp(engineSoundOn.pitch, 0f, Time.deltaTime * 50f);
                 engineSoundOff.pitch = Mathf.Lerp(engineSoundOff.pitch, 0f, Time.deltaTime * 50f);
-                engineSoundIdle.pitch = Mathf.Lerp(engineSoundOff.pitch, 0f, Time.deltaTime * 50f);
+                engineSoundIdle.pitch = Mathf.Lerp(engineSoundIdle.pitch, 0f, Time.deltaTime * 50f);
 
                 if (engineSoundOn.pitch <= .1f && engineSoundOff.pitch <= .1f && engineSoundIdle.pitch <= .1f)
                 {
