@@ -211,7 +211,7 @@ public class PartsButton : MonoBehaviour {
 				// Expects an object with the EnginePivot name in the scene; Find returns null
 				// otherwise.
 				GameObject EngineParent = GameObject.Find(core.EnginePivot);
-				GameObject EnginePiece = (GameObject)Instantiate(Data.GameSave.engineParts[index].PartGameObject);
+				GameObject EnginePiece = Instantiate(Data.GameSave.engineParts[index].PartGameObject);
 				EnginePiece.transform.SetParent(EngineParent.transform);
 				EnginePiece.transform.localPosition = core.CenterLocal;
 				EnginePiece.transform.localRotation =  Quaternion.Euler(Vector3.zero);
@@ -233,7 +233,7 @@ public class PartsButton : MonoBehaviour {
 				Data.GameSave.CarsOwn[Garage.CarSelected].TransmissionParts.Add(Data.GameSave.transmissionParts[index]);
 
 				GameObject EngineParent = GameObject.Find(core.EnginePivot);
-				GameObject EnginePiece = (GameObject)Instantiate(Data.GameSave.transmissionParts[index].Model);
+				GameObject EnginePiece = Instantiate(Data.GameSave.transmissionParts[index].Model);
 				EnginePiece.transform.SetParent(EngineParent.transform);
 				EnginePiece.transform.localPosition = core.CenterLocal;
 				EnginePiece.transform.localRotation =  Quaternion.Euler(Vector3.zero);

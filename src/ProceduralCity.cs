@@ -46,7 +46,7 @@ public class ProceduralCity : MonoBehaviour {
 		
 				// Only the first CityBlocks prefab is used; the array must hold at least one
 				// entry.
-				GameObject citypart = (GameObject)Instantiate(CityBlocks[0]);
+				GameObject citypart = Instantiate(CityBlocks[0]);
 
 				citypart.transform.SetParent(instance.transform);
 
@@ -100,7 +100,7 @@ public class ProceduralCity : MonoBehaviour {
 				GameObject streetzplus = null;
 
 				//clone the road prefab.
-				GameObject streetx = (GameObject)Instantiate(StreetRoads[1]);
+				GameObject streetx = Instantiate(StreetRoads[1]);
 				// Parenting to this transform before setting localPosition puts the piece in city
 				// space, then it moves under the cell container.
 				streetx.transform.SetParent(transform);
@@ -115,7 +115,7 @@ public class ProceduralCity : MonoBehaviour {
 				//offset for the z positioned road
 				Vector3 test = new Vector3( (x*Offset) - Offset/2, 0,  (z*Offset));
 				// Skipped on the last row, where no block lies beyond to connect to.
-				streetxplus = (GameObject)Instantiate(StreetRoads[0]);
+				streetxplus = Instantiate(StreetRoads[0]);
 				streetxplus.transform.SetParent(transform);
 				streetxplus.transform.localPosition = test;
 				streetxplus.transform.SetParent(instance.transform);
@@ -127,7 +127,7 @@ public class ProceduralCity : MonoBehaviour {
 					//offset the road pieces appropriately to be placed next to the city blocks
 				Vector3 test = new Vector3( (x*Offset), 0,  (z*Offset) - Offset/2);
 				// Skipped on the last column for the same reason as the z road.
-				streetzplus = (GameObject)Instantiate(StreetRoads[0]);
+				streetzplus = Instantiate(StreetRoads[0]);
 				streetzplus.transform.SetParent(transform);
 				streetzplus.transform.localPosition = test;
 				//rotate the side road by 90 degrees.
