@@ -96,8 +96,8 @@ public class ProceduralCity : MonoBehaviour {
 				Vector3 position = new Vector3( (x*Offset) - Offset/2, 0,  (z*Offset) - Offset/2);
 			
 				//intial container..
-				GameObject streetxplus = null;
 				GameObject streetzplus = null;
+				GameObject streetxplus = null;
 
 				//clone the road prefab.
 				GameObject streetx = Instantiate(StreetRoads[1]);
@@ -113,28 +113,28 @@ public class ProceduralCity : MonoBehaviour {
 				if(z < CityHeight)
 				{
 				//offset for the z positioned road
-				Vector3 test = new Vector3( (x*Offset) - Offset/2, 0,  (z*Offset));
+				Vector3 roadPosition = new Vector3( (x*Offset) - Offset/2, 0,  (z*Offset));
 				// Skipped on the last row, where no block lies beyond to connect to.
-				streetxplus = Instantiate(StreetRoads[0]);
-				streetxplus.transform.SetParent(transform);
-				streetxplus.transform.localPosition = test;
-				streetxplus.transform.SetParent(instance.transform);
+				streetzplus = Instantiate(StreetRoads[0]);
+				streetzplus.transform.SetParent(transform);
+				streetzplus.transform.localPosition = roadPosition;
+				streetzplus.transform.SetParent(instance.transform);
 				}
 
 				//x positioned road
 				if(x < CityWidth)
 				{
 					//offset the road pieces appropriately to be placed next to the city blocks
-				Vector3 test = new Vector3( (x*Offset), 0,  (z*Offset) - Offset/2);
+				Vector3 roadPosition = new Vector3( (x*Offset), 0,  (z*Offset) - Offset/2);
 				// Skipped on the last column for the same reason as the z road.
-				streetzplus = Instantiate(StreetRoads[0]);
-				streetzplus.transform.SetParent(transform);
-				streetzplus.transform.localPosition = test;
+				streetxplus = Instantiate(StreetRoads[0]);
+				streetxplus.transform.SetParent(transform);
+				streetxplus.transform.localPosition = roadPosition;
 				//rotate the side road by 90 degrees.
-			    streetzplus.transform.rotation = Quaternion.Euler(0,90,0);
+			    streetxplus.transform.rotation = Quaternion.Euler(0,90,0);
 				//rename and add a parent container.
-				streetzplus.name = "SideRoad";
-				streetzplus.transform.SetParent(instance.transform);
+				streetxplus.name = "SideRoad";
+				streetxplus.transform.SetParent(instance.transform);
 				}
 
 				//Combine them into one mesh.
@@ -147,8 +147,8 @@ public class ProceduralCity : MonoBehaviour {
 				//removes the clones we made.
 				DestroyImmediate(streetx);
 				// These may still be null when the edge checks skipped them.
-				DestroyImmediate(streetxplus);
 				DestroyImmediate(streetzplus);
+				DestroyImmediate(streetxplus);
 			}
 		}
 

@@ -666,9 +666,9 @@ namespace ralrito
 
             float minSlip = 2f;
             float maxSlip = 7f;
-            float skidMinVolume = 1f;
-            float skidMaxVolume = 1.2f;
-            float skidMinPitch = 0.9f;
+            float slipMinPitch = 1f;
+            float slipMaxPitch = 1.2f;
+            float slipMaxVolume = 0.9f;
 
             foreach (EVP.WheelData eachWheel in Vehiclecontroller.wheelData)
             {
@@ -690,9 +690,8 @@ namespace ralrito
 
             SkidRatio = Mathf.Lerp(SkidRatio, skidSum, skidRatioChangeRate * Time.deltaTime);
 
-            // The arguments fill the pitch slots with 1 to 1.2 and the volume slots with 0 to 0.9.
-            // The lerps clamp the ratio at 1.
-            ProcessContinuousAudio(TireSlipSound, SkidRatio, skidMinVolume, skidMaxVolume, 0f, skidMinPitch);
+            // Pitch runs from 1 to 1.2 and volume from 0 to 0.9; the lerps clamp the ratio at 1.
+            ProcessContinuousAudio(TireSlipSound, SkidRatio, slipMinPitch, slipMaxPitch, 0f, slipMaxVolume);
         }
 
         private void ProcessContinuousAudio(AudioSource audio, float ratio, float minPitch, float maxPitch, float minVolume, float maxVolume)
