@@ -170,8 +170,7 @@ float FreeCam (float CamDistance)	{
   				// This compares the finger gap before and after this frame's movement. A gap
   				// shrinking from 300 to 200 pixels with a frame time of 0.02 adds 100 * 0.6 * 0.02
   				// = 1.2 to the distance.
-  				Vector2 temp = (touchZero.position - touchZero.deltaPosition) - (touchOne.position - touchOne.deltaPosition);
-    			prevMagnitude = temp.magnitude;
+    			prevMagnitude = ((touchZero.position - touchZero.deltaPosition) - (touchOne.position - touchOne.deltaPosition)).magnitude;
 	      	CurentMag = (touchZero.position - touchOne.position).magnitude;
  					CamDistance+= (prevMagnitude - CurentMag) * (ZoomSpeed * Time.deltaTime);
 					}					

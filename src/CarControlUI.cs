@@ -49,7 +49,7 @@ public class CarControlUI : MonoBehaviour {
 	void UpdateSpeed()
 	{
 		// Abs keeps the readout positive while reversing.
-		Speed.text = (Mathf.Abs(core.CarControl.SpeedMPH)).ToString("F0") + "MPH";
+		Speed.text = Mathf.Abs(core.CarControl.SpeedMPH).ToString("F0") + "MPH";
 	}
 
 	/// <summary>
@@ -97,7 +97,7 @@ public class CarControlUI : MonoBehaviour {
 
 	void RPMdigit()
 	{
-		RPMDigit.text = ( core.CarControl.EngineRPM).ToString("N0") + " RPM";
+		RPMDigit.text = core.CarControl.EngineRPM.ToString("N0") + " RPM";
 	}
 
 	void RPMneedle()

@@ -7,8 +7,7 @@ public class ColorButton : MonoBehaviour {
 	public int ColorIndex;
 	// Use this for initialization
 	void Start () {
-		Button colorbutton = GetComponent<Button>();
-		colorbutton.onClick.AddListener(ColorButtonHandler);
+		GetComponent<Button>().onClick.AddListener(ColorButtonHandler);
 	}
 
 	/// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,11 +24,11 @@ public class Garage : MonoBehaviour {
 	/// </summary>
 	private string[] DrivePivots = new string[4]{"FL","RL","FR","RR"};
 
-	private System.Collections.Generic.List<GameObject> CarsImgRenderers = new System.Collections.Generic.List<GameObject>();
-	private System.Collections.Generic.List<GameObject> CarsSelectBttns = new System.Collections.Generic.List<GameObject>();
-	private System.Collections.Generic.List<RenderTexture> RenderTextures = new System.Collections.Generic.List<RenderTexture>();
+	private List<GameObject> CarsImgRenderers = new List<GameObject>();
+	private List<GameObject> CarsSelectBttns = new List<GameObject>();
+	private List<RenderTexture> RenderTextures = new List<RenderTexture>();
 
-	private System.Collections.Generic.List<GameObject>       PartsButtons = new System.Collections.Generic.List<GameObject>();
+	private List<GameObject>       PartsButtons = new List<GameObject>();
 
 	 int buttonsneeded = 2;
 	

@@ -214,7 +214,7 @@ public class PartsButton : MonoBehaviour {
 				GameObject EnginePiece = Instantiate(Data.GameSave.engineParts[index].PartGameObject);
 				EnginePiece.transform.SetParent(EngineParent.transform);
 				EnginePiece.transform.localPosition = core.CenterLocal;
-				EnginePiece.transform.localRotation =  Quaternion.Euler(Vector3.zero);
+				EnginePiece.transform.localRotation =  Quaternion.identity;
 				EnginePiece.name = Data.GameSave.engineParts[index].PartsName;
 				Core.AddCollider(EnginePiece,false,true);		
 			
@@ -236,7 +236,7 @@ public class PartsButton : MonoBehaviour {
 				GameObject EnginePiece = Instantiate(Data.GameSave.transmissionParts[index].Model);
 				EnginePiece.transform.SetParent(EngineParent.transform);
 				EnginePiece.transform.localPosition = core.CenterLocal;
-				EnginePiece.transform.localRotation =  Quaternion.Euler(Vector3.zero);
+				EnginePiece.transform.localRotation =  Quaternion.identity;
 				EnginePiece.name = Data.GameSave.transmissionParts[index].PartsName;
 				Core.AddCollider(EnginePiece,false,true);
 				

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,7 +9,7 @@ public class Shop : MonoBehaviour {
 	public PartsShopUI partShopUI;
 	public Garage Garagescript;
 	public Core core;
-	private System.Collections.Generic.List<GameObject> ShopPartsButtons = new System.Collections.Generic.List<GameObject>();
+	private List<GameObject> ShopPartsButtons = new List<GameObject>();
 	 public int PartsButtonNeeded = 2;
 	 public Dropdown ShopDropDown;
 	public static int partsnumber;

@@ -51,10 +51,10 @@ namespace ralrito
         }
 
         public MeshCollider BodyCollider;
-        public KarController.CarDriveType m_CarDriveType;
-        public KarController.SpeedType Speedtype;
+        public CarDriveType m_CarDriveType;
+        public SpeedType Speedtype;
 
-        public Vector3 CenterOfMass = new Vector3(0.0f, 0.0f, 0.0f);
+        public Vector3 CenterOfMass = Vector3.zero;
 
         /// <summary>
         /// Index 0 is first gear, and a throttle below zero forces gear 0, so reverse uses the
@@ -241,7 +241,7 @@ namespace ralrito
             {
                 // Converts horsepower to newton-metres at MaxTorqueRPM: kW = hp × 0.7457 and Nm =
                 // 9548 × kW / rpm. For example, 300 hp at 4200 rpm gives about 508.6 Nm.
-                NewtonTorque = 9548 * HorsePower * 0.7457f / (MaxTorqueRPM);
+                NewtonTorque = 9548 * HorsePower * 0.7457f / MaxTorqueRPM;
             }
             else
             {
@@ -366,17 +366,17 @@ namespace ralrito
 
             switch (m_CarDriveType)
             {
-                case KarController.CarDriveType.FrontWheelDrive:
+                case CarDriveType.FrontWheelDrive:
                     Vehiclecontroller.wheels[0].drive = Vehiclecontroller.wheels[2].drive = true;
                     // A driveBalance of 1 sends all drive to the front and 0 sends it to the rear.
                     // Four-wheel drive keeps the component's existing value.
                     Vehiclecontroller.driveBalance = 1;
                     break;
-                case KarController.CarDriveType.RearWheelDrive:
+                case CarDriveType.RearWheelDrive:
                     Vehiclecontroller.wheels[1].drive = Vehiclecontroller.wheels[3].drive = true;
                     Vehiclecontroller.driveBalance = 0;
                     break;
-                case KarController.CarDriveType.FourWheelDrive:
+                case CarDriveType.FourWheelDrive:
                     Vehiclecontroller.wheels[0].drive = Vehiclecontroller.wheels[1].drive = Vehiclecontroller.wheels[2].drive = Vehiclecontroller.wheels[3].drive = true;
                     break;
             }
@@ -573,13 +573,13 @@ namespace ralrito
 
             switch (m_CarDriveType)
             {
-                case KarController.CarDriveType.FrontWheelDrive:
+                case CarDriveType.FrontWheelDrive:
                     WheelRPM = Mathf.Abs(((Vehiclecontroller.wheelData[0].angularVelocity + Vehiclecontroller.wheelData[2].angularVelocity) / 2f) * EVP.VehicleController.WToRpm);
                     break;
-                case KarController.CarDriveType.RearWheelDrive:
+                case CarDriveType.RearWheelDrive:
                     WheelRPM = Mathf.Abs(((Vehiclecontroller.wheelData[1].angularVelocity + Vehiclecontroller.wheelData[3].angularVelocity) / 2f) * EVP.VehicleController.WToRpm);
                     break;
-                case KarController.CarDriveType.FourWheelDrive:
+                case CarDriveType.FourWheelDrive:
                     WheelRPM = Mathf.Abs(((Vehiclecontroller.wheelData[0].angularVelocity + Vehiclecontroller.wheelData[1].angularVelocity + Vehiclecontroller.wheelData[2].angularVelocity + Vehiclecontroller.wheelData[3].angularVelocity) / 4f) * EVP.VehicleController.WToRpm);
                     break;
             }
@@ -639,21 +639,21 @@ namespace ralrito
             {
                 engineSoundOn.volume = accel;
                 // Pitch is mapped over a fixed 0–7000 rpm range, not MaxEngineRPM.
-                engineSoundOn.pitch = Mathf.Lerp(engineSoundOn.pitch, Mathf.Lerp(minEngineSoundPitch, maxEngineSoundPitch, EngineRPM / (7000)), Time.deltaTime * 50f);
+                engineSoundOn.pitch = Mathf.Lerp(engineSoundOn.pitch, Mathf.Lerp(minEngineSoundPitch, maxEngineSoundPitch, EngineRPM / 7000), Time.deltaTime * 50f);
             }
 
             if (engineSoundOff)
             {
                 // The off-throttle volume falls as throttle and idle volume rise. Unity clamps the
                 // negative results to 0.
-                engineSoundOff.volume = 1f - accel - (engineSoundIdle.volume);
-                engineSoundOff.pitch = Mathf.Lerp(engineSoundOff.pitch, Mathf.Lerp(minEngineSoundPitch, maxEngineSoundPitch, EngineRPM / (7000)), Time.deltaTime * 50f);
+                engineSoundOff.volume = 1f - accel - engineSoundIdle.volume;
+                engineSoundOff.pitch = Mathf.Lerp(engineSoundOff.pitch, Mathf.Lerp(minEngineSoundPitch, maxEngineSoundPitch, EngineRPM / 7000), Time.deltaTime * 50f);
             }
 
             if (engineSoundIdle)
             {
-                engineSoundIdle.volume = Mathf.Lerp(minEngineSoundVolume, maxEngineSoundVolume, EngineRPM / (MaxEngineRPM));
-                engineSoundIdle.pitch = Mathf.Lerp(engineSoundIdle.pitch, Mathf.Lerp(minEngineSoundPitch, maxEngineSoundPitch, EngineRPM / (7000)), Time.deltaTime * 50f);
+                engineSoundIdle.volume = Mathf.Lerp(minEngineSoundVolume, maxEngineSoundVolume, EngineRPM / MaxEngineRPM);
+                engineSoundIdle.pitch = Mathf.Lerp(engineSoundIdle.pitch, Mathf.Lerp(minEngineSoundPitch, maxEngineSoundPitch, EngineRPM / 7000), Time.deltaTime * 50f);
             }
         }
 
