@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on: prices, the button pool, engine checks, the gearbox.</summary>
+/// <summary>The game's rules: prices, the button pool, engine checks, the gearbox.</summary>
 public class RuleTests : GameTest
 {
 	[Fact]
