@@ -348,7 +348,8 @@ public class Core : MonoBehaviour {
 		CarControl.RigidBody.mass = CarWeight(car);
 		if (CarControl.Vehiclecontroller == null)
 			CarControl.CarControllerInit();
-		CarControl.SetVehicleController();
+		else
+			CarControl.SetVehicleController();
 	}
 
 	public void CarMenu()
